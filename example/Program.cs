@@ -18,10 +18,9 @@ public static class Host {
 
 	public static void Do(string line) {
 		var a = line.Split(' ', StringSplitOptions.RemoveEmptyEntries);
-		float seconds = a.Length > 2 ? float.Parse(a[2]) : 0;
 		switch (a.Length > 0 ? a[0] : "") {
 		case "wait": Runner.Run(float.Parse(a[1])); break;
-		case "key": Runner.Key(a[1], seconds); break;
+		case "key": Runner.Key(a[1], a.Length > 2 ? float.Parse(a[2]) : 0); break;
 		case "click": Runner.Click(a[1], a.Length > 2 ? int.Parse(a[2]) : null); break;
 		case "show": Console.Write(Runner.Show()); break;
 		case "mic": Microphone.Hear(Wav(a[1])); break;
@@ -30,7 +29,7 @@ public static class Host {
 			Runner.SendAll("OnApplicationPause", !bool.Parse(a[1]));
 			break;
 		case "tilt": Input.acceleration.x = float.Parse(a[1]); break;
-		default: Console.WriteLine("commands: wait S, key NAME [S], click METHOD [N], show, mic FILE.wav, focus true|false, tilt X"); break;
+		default: Console.WriteLine("unknown command: " + line); break;
 		}
 	}
 

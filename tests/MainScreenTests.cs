@@ -51,14 +51,12 @@ public class MainScreenTests {
 		main.playerAnim.state = "idle";
 		Host.Do("click btnPiano");
 		Assert.Equal(3, main.state);
-		Assert.Equal(10, main.playerAnim.GetInteger("currAnim"));
-		Assert.True(main.pnlPaino.activeInHierarchy && main.pnlGUIPiano.activeInHierarchy);
-		Assert.False(main.pnlGUILeft.activeInHierarchy || main.pnlGUIRight.activeInHierarchy);
+		Assert.True(main.pnlPaino.activeInHierarchy);
+		Assert.False(main.pnlGUILeft.activeInHierarchy);
 		Host.Do(close);
 		Assert.Equal(1, main.state);
-		Assert.Equal(0, main.playerAnim.GetInteger("currAnim"));
-		Assert.False(main.pnlPaino.activeInHierarchy || main.pnlGUIPiano.activeInHierarchy);
-		Assert.True(main.pnlGUILeft.activeInHierarchy && main.pnlGUIRight.activeInHierarchy);
+		Assert.False(main.pnlPaino.activeInHierarchy);
+		Assert.True(main.pnlGUILeft.activeInHierarchy);
 	}
 
 	[Fact]

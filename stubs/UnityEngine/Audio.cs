@@ -8,9 +8,8 @@ namespace UnityEngine {
 		public float length => (float)samples / frequency;
 		public bool isReadyToPlay => true;
 
-		public static AudioClip Create(string name, int lengthSamples, int channels, int frequency, bool _3D, bool stream) {
-			return new AudioClip { name = name, samples = lengthSamples, channels = channels, frequency = frequency, data = new float[lengthSamples * channels] };
-		}
+		public static AudioClip Create(string name, int lengthSamples, int channels, int frequency, bool _3D, bool stream) =>
+			new AudioClip { name = name, samples = lengthSamples, channels = channels, frequency = frequency, data = new float[lengthSamples * channels] };
 
 		public bool GetData(float[] data, int offsetSamples) {
 			for (int i = 0; i < data.Length; i++) data[i] = this.data[(offsetSamples + i) % this.data.Length];
@@ -29,13 +28,11 @@ namespace UnityEngine {
 		float end = -1;
 		public bool isPlaying => Time.unscaledTime < end;
 
-		public void Play() {
-			PlayDelayed(0);
-		}
+		public void Play() => PlayDelayed(0);
 
 		public void PlayDelayed(float delay) {
 			end = Time.unscaledTime + delay + clip.length / pitch;
-			Debug.Log(gameObject.name + " plays " + clip.name + " (" + clip.length + " s, pitch " + pitch + ", volume " + volume + ", after " + delay + " s)");
+			Debug.Log(gameObject.name + " plays " + clip.name + ", " + clip.length + " s at pitch " + pitch);
 		}
 	}
 
@@ -43,12 +40,10 @@ namespace UnityEngine {
 		static AudioClip clip;
 		static bool loop, recording;
 		static int position, frames;
-		static Queue<float> heard = new Queue<float>();
+		static Queue<float> heard = new();
 		public static string[] devices = { "Microphone" };
 
-		public static void GetDeviceCaps(string deviceName, out int minFreq, out int maxFreq) {
-			minFreq = maxFreq = 0;
-		}
+		public static void GetDeviceCaps(string deviceName, out int minFreq, out int maxFreq) => minFreq = maxFreq = 0;
 
 		public static AudioClip Start(string deviceName, bool loop, int lengthSec, int frequency) {
 			clip = AudioClip.Create("Microphone", lengthSec * frequency, 1, frequency, false, false);
@@ -58,17 +53,13 @@ namespace UnityEngine {
 			return clip;
 		}
 
-		public static void End(string deviceName) {
-			recording = false;
-		}
+		public static void End(string deviceName) => recording = false;
 
 		public static bool IsRecording(string deviceName) => recording;
 
 		public static int GetPosition(string deviceName) => recording ? position % clip.samples : 0;
 
-		public static void Hear(float[] samples) {
-			heard = new Queue<float>(samples);
-		}
+		public static void Hear(float[] samples) => heard = new(samples);
 
 		internal static void Record() {
 			for (frames++; recording && position < frames * clip.frequency / Runner.framesPerSecond; position++) {

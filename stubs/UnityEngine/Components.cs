@@ -3,20 +3,12 @@ using System.Collections.Generic;
 
 namespace UnityEngine {
 	public class Animator : Behaviour {
-		internal Dictionary<string, object> values = new Dictionary<string, object>();
+		internal Dictionary<string, object> values = new();
 		public string state = "idle";
 
-		public void SetInteger(string name, int value) {
-			values[name] = value;
-		}
-
-		public void SetFloat(string name, float value) {
-			values[name] = value;
-		}
-
-		public void SetTrigger(string name) {
-			values[name] = true;
-		}
+		public void SetInteger(string name, int value) => values[name] = value;
+		public void SetFloat(string name, float value) => values[name] = value;
+		public void SetTrigger(string name) => values[name] = true;
 
 		public int GetInteger(string name) => (int)values.GetValueOrDefault(name, 0);
 
@@ -32,15 +24,10 @@ namespace UnityEngine {
 	public class Rigidbody2D : Component {
 		public Vector2 velocity;
 		public float gravityScale = 1;
-		internal HashSet<Collider2D> touching = new HashSet<Collider2D>();
+		internal HashSet<Collider2D> touching = new();
 
-		public void AddForce(Vector2 force) {
-			velocity = velocity + force * Time.deltaTime;
-		}
-
-		public void MovePosition(Vector2 position) {
-			transform.position = position;
-		}
+		public void AddForce(Vector2 force) => velocity = velocity + force * Time.deltaTime;
+		public void MovePosition(Vector2 position) => transform.position = position;
 	}
 
 	public class Collider2D : Behaviour {

@@ -6,10 +6,7 @@ namespace UnityEngine {
 		public float x, y;
 		public static Vector2 down => new Vector2(0, -1);
 
-		public Vector2(float x, float y) {
-			this.x = x;
-			this.y = y;
-		}
+		public Vector2(float x, float y) => (this.x, this.y) = (x, y);
 
 		public static Vector2 operator +(Vector2 a, Vector2 b) => new Vector2(a.x + b.x, a.y + b.y);
 		public static Vector2 operator *(Vector2 a, float d) => new Vector2(a.x * d, a.y * d);
@@ -19,11 +16,7 @@ namespace UnityEngine {
 	public struct Vector3 {
 		public float x, y, z;
 
-		public Vector3(float x, float y, float z) {
-			this.x = x;
-			this.y = y;
-			this.z = z;
-		}
+		public Vector3(float x, float y, float z) => (this.x, this.y, this.z) = (x, y, z);
 
 		public static Vector3 operator +(Vector3 a, Vector3 b) => new Vector3(a.x + b.x, a.y + b.y, a.z + b.z);
 		public static Vector3 operator -(Vector3 a, Vector3 b) => new Vector3(a.x - b.x, a.y - b.y, a.z - b.z);
@@ -41,7 +34,7 @@ namespace UnityEngine {
 	}
 
 	public static class Random {
-		static System.Random random = new System.Random();
+		static System.Random random = new();
 
 		public static int Range(int min, int max) => random.Next(min, max);
 		public static float Range(float min, float max) => min + (float)random.NextDouble() * (max - min);
@@ -63,15 +56,13 @@ namespace UnityEngine {
 	}
 
 	public static class Debug {
-		public static void Log(object message) {
-			System.Console.WriteLine(message);
-		}
+		public static void Log(object message) => System.Console.WriteLine(message);
 	}
 
 	public enum KeyCode { Escape }
 
 	public static class Input {
-		internal static HashSet<string> down = new HashSet<string>(), held = new HashSet<string>();
+		internal static HashSet<string> down = new(), held = new();
 		public static Vector3 acceleration;
 
 		public static bool GetKeyDown(string name) => down.Contains(name);
@@ -82,18 +73,13 @@ namespace UnityEngine {
 	public static class Application {
 		public static bool quitCalled;
 
-		public static void Quit() {
-			quitCalled = true;
-		}
+		public static void Quit() => quitCalled = true;
 	}
 
 	public static class PlayerPrefs {
-		static Dictionary<string, int> ints = new Dictionary<string, int>();
+		static Dictionary<string, int> ints = new();
 
-		public static void SetInt(string key, int value) {
-			ints[key] = value;
-		}
-
+		public static void SetInt(string key, int value) => ints[key] = value;
 		public static int GetInt(string key) => ints.GetValueOrDefault(key);
 	}
 }
@@ -102,8 +88,6 @@ namespace UnityEngine.SceneManagement {
 	public enum LoadSceneMode { Single, Additive }
 
 	public static class SceneManager {
-		public static void LoadScene(string sceneName, LoadSceneMode mode = LoadSceneMode.Single) {
-			Runner.next = sceneName;
-		}
+		public static void LoadScene(string sceneName, LoadSceneMode mode = LoadSceneMode.Single) => Runner.next = sceneName;
 	}
 }

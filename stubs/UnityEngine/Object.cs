@@ -48,7 +48,7 @@ namespace UnityEngine {
 	}
 
 	public class GameObject : Object {
-		internal List<Component> components = new List<Component>();
+		internal List<Component> components = new();
 		internal bool active = true;
 		public Transform transform { get; }
 		public GameObject gameObject => this;
@@ -60,9 +60,7 @@ namespace UnityEngine {
 			Runner.objects.Add(this);
 		}
 
-		public void SetActive(bool value) {
-			active = value;
-		}
+		public void SetActive(bool value) => active = value;
 
 		public T GetComponent<T>() {
 			foreach (var c in components) if (c is T t) return t;
@@ -101,24 +99,16 @@ namespace UnityEngine {
 			return true;
 		}
 
-		public void Invoke(string methodName, float time) {
-			InvokeRepeating(methodName, time, 0);
-		}
-
-		public void InvokeRepeating(string methodName, float time, float repeatRate) {
-			Runner.invokes.Add((this, methodName, Time.time + time, repeatRate));
-		}
-
-		public void CancelInvoke(string methodName) {
-			Runner.invokes.RemoveAll(v => v.b == this && v.m == methodName);
-		}
+		public void Invoke(string methodName, float time) => InvokeRepeating(methodName, time, 0);
+		public void InvokeRepeating(string methodName, float time, float repeatRate) => Runner.invokes.Add((this, methodName, Time.time + time, repeatRate));
+		public void CancelInvoke(string methodName) => Runner.invokes.RemoveAll(v => v.b == this && v.m == methodName);
 	}
 
 	public class Transform : Component, IEnumerable {
 		public Vector3 localPosition;
 		public Vector3 localScale = new Vector3(1, 1, 1);
 		internal Transform parent;
-		List<Transform> children = new List<Transform>();
+		List<Transform> children = new();
 
 		public Vector3 position {
 			get => parent == null ? localPosition : parent.position + localPosition;

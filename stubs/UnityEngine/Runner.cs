@@ -1,18 +1,16 @@
 // Stand-in for the Unity engine's player loop, not a Unity class: loads the scenes the host builds and runs their frames.
 using System;
 using System.Collections.Generic;
-using System.Linq;
-using System.Text;
 using UnityEngine.UI;
 
 namespace UnityEngine {
 	public static class Runner {
 		internal const int framesPerSecond = 50;
-		public static Dictionary<string, Action> scenes = new Dictionary<string, Action>();
-		public static List<GameObject> objects = new List<GameObject>();
+		public static Dictionary<string, Action> scenes = new();
+		public static List<GameObject> objects = new();
 		public static string scene;
 		internal static string next;
-		internal static List<(MonoBehaviour b, string m, float t, float r)> invokes = new List<(MonoBehaviour, string, float, float)>();
+		internal static List<(MonoBehaviour b, string m, float t, float r)> invokes = new();
 
 		public static void Load(string name) {
 			next = null;
@@ -59,18 +57,19 @@ namespace UnityEngine {
 		}
 
 		public static string Show() {
-			var s = new StringBuilder("scene " + scene + ", timeScale " + Time.timeScale + "\n");
 			var count = new Dictionary<string, int>();
-			foreach (var g in objects) if (g.activeInHierarchy) count[g.name] = count.GetValueOrDefault(g.name) + 1;
-			s.AppendLine(string.Join(", ", count.Select(c => c.Value > 1 ? c.Key + " x" + c.Value : c.Key)));
+			var shown = "";
 			foreach (var g in objects) {
 				if (!g.activeInHierarchy) continue;
+				count[g.name] = count.GetValueOrDefault(g.name) + 1;
 				foreach (var c in g.components) {
-					if (c is Text t) s.AppendLine(g.name + ": " + t.text);
-					if (c is Animator a) s.AppendLine(g.name + " animator: " + string.Join(" ", a.values.Select(v => v.Key + "=" + v.Value)));
+					if (c is Text t) shown += g.name + ": " + t.text + "\n";
+					if (c is Animator a) shown += g.name + " animator: " + string.Join(" ", a.values) + "\n";
 				}
 			}
-			return s.ToString();
+			var s = "scene " + scene + ", timeScale " + Time.timeScale + "\n";
+			foreach (var n in count) s += n.Key + (n.Value > 1 ? " x" + n.Value : "") + ", ";
+			return s + "\n" + shown;
 		}
 
 		static List<MonoBehaviour> Live() {
