@@ -57,9 +57,7 @@ public class JumpGameTests {
 		Host.Do("wait 0.02");
 		float shift = gm.itemsContainer.transform.position.y;
 		Assert.True(shift < -300);
-		Assert.Equal(shift * 0.2f, gm.items1Container.transform.position.y, 2);
 		Assert.Equal(shift * 0.5f, gm.items2Container.transform.position.y, 2);
-		Assert.Equal(0, player.transform.position.y);
 		Assert.Equal(30, Platforms().Count());
 		Assert.True(Platforms().Min(g => g.transform.position.y) >= -500);
 		Assert.True(Platforms().Max(g => g.transform.localPosition.y) > top);

@@ -64,12 +64,12 @@ public class MainScreenTests {
 		Host.Do("click btnPianoKey 0");
 		Assert.Empty(Playing());
 		Host.Do("click btnPiano");
-		for (int i = 0; i < 7; i++) {
-			Host.Do("key " + "sdfghjk"[i]);
-			Assert.Equal(new[] { i }, Playing());
-			Host.Do("wait 1.1");
-			Host.Do("click btnPianoKey " + i);
-			Assert.Equal(new[] { i }, Playing());
+		foreach (var press in new[] { "key {0}", "click btnPianoKey {1}" }) {
+			for (int i = 0; i < 7; i++) {
+				Host.Do(string.Format(press, "sdfghjk"[i], i));
+				Assert.Equal(i + 1, Playing().Length);
+				Assert.Contains(i, Playing());
+			}
 			Host.Do("wait 1.1");
 		}
 	}

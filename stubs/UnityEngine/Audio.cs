@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine's audio: sources only print what they play; the microphone records the samples the host hands it.
+// Stand-in for the Unity engine: audio sources print what they play; the microphone records what the host hands it.
 using System.Collections.Generic;
 
 namespace UnityEngine {

@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine: the animator, 2D physics and the UI text, as far as the scripts use them.
+// Stand-in for the Unity engine: animator, 2D physics and UI text.
 using System.Collections.Generic;
 
 namespace UnityEngine {

@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine: maths, time, screen, input, logging, preferences and scene loading, as far as the scripts use them.
+// Stand-in for the Unity engine: maths, time, screen, input, logging, preferences and scene loading.
 using System.Collections.Generic;
 
 namespace UnityEngine {

@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine: objects, components and the transform hierarchy, as far as the scripts use them.
+// Stand-in for the Unity engine: objects, components and transforms.
 using System.Collections;
 using System.Collections.Generic;
 using System.Reflection;

@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine's player loop, not a Unity class: loads the scenes the host builds and runs their frames.
+// Stand-in for the Unity engine's player loop (not a Unity class): loads the host's scenes and runs their frames.
 using System;
 using System.Collections.Generic;
 using UnityEngine.UI;
