@@ -9,7 +9,7 @@ namespace UnityEngine {
 		public bool isReadyToPlay => true;
 
 		public static AudioClip Create(string name, int lengthSamples, int channels, int frequency, bool _3D, bool stream) =>
-			new AudioClip { name = name, samples = lengthSamples, channels = channels, frequency = frequency, data = new float[lengthSamples * channels] };
+			frequency <= 0 ? throw new System.ArgumentException("Frequency in created clip must be greater than 0") : new AudioClip { name = name, samples = lengthSamples, channels = channels, frequency = frequency, data = new float[lengthSamples * channels] };
 
 		public bool GetData(float[] data, int offsetSamples) {
 			for (int i = 0; i < data.Length; i++) data[i] = this.data[(offsetSamples + i) % this.data.Length];

@@ -21,7 +21,7 @@ public class TalkingGameEngine : MonoBehaviour {
 	public bool isPaused;
 	public Main playerController;
 
-	int minFreq, maxFreq;
+	int minFreq, maxFreq = 11000;
 	public int forceRecFrequency;
 
 	private float listeningStartTime;
@@ -190,6 +190,8 @@ public class TalkingGameEngine : MonoBehaviour {
 				
 				PlaySound();
 			}
+		} else {
+			silentFrames=0;
 		}
 		
 		//START NEW RECORDING
