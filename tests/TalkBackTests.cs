@@ -19,7 +19,7 @@ public class TalkBackTests {
 	public void ALoudStretchIsHeardThenSaidBackAndTheMicrophoneListensAgain(int pause) {
 		Microphone.Hear(new float[11000].Concat(loud.Chunk(2200).SelectMany(c => c.Concat(new float[pause]))).ToArray());
 		Assert.True(Play.Within(2, () => main.currAnim == 2));
-		Assert.True(Play.Within(6, () => main.currAnim == 11));
+		Assert.True(Play.Within(3 + pause * 5 / 11000f, () => main.currAnim == 11));
 		var clip = talk.audioPlaying.clip;
 		var data = new float[clip.samples];
 		clip.GetData(data, 0);
