@@ -37,7 +37,7 @@ public class GameManager : MonoBehaviour {
 	// Use this for initialization
 	void Start () {
 	
-		Screen.sleepTimeout=(int)SleepTimeout.NeverSleep;
+		Screen.sleepTimeout=SleepTimeout.NeverSleep;
 
 		Init ();
 		InitClouds ();

@@ -18,7 +18,7 @@ public class Main : MonoBehaviour {
 	void Start () {
 		currAnim=0;
 		state=1;
-		Screen.sleepTimeout=(int)SleepTimeout.NeverSleep;
+		Screen.sleepTimeout=SleepTimeout.NeverSleep;
 
 		Invoke("RandomSneze", Random.Range(20f,30f));
 	

@@ -38,7 +38,7 @@ public class TalkingGameEngine : MonoBehaviour {
 		StartMic ();
 		samples= new float[clip.samples * clip.channels];
 
-		Screen.sleepTimeout=(int)SleepTimeout.NeverSleep;
+		Screen.sleepTimeout=SleepTimeout.NeverSleep;
 
 
 	}
