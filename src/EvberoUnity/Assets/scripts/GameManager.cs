@@ -85,7 +85,7 @@ public class GameManager : MonoBehaviour {
 
 	public void Init(){
 
-		items=new System.Collections.ArrayList();
+		items=new ArrayList();
 		
 		platformTopY=-350;
 		for(int i=0;i<30;i++){
@@ -213,7 +213,7 @@ public class GameManager : MonoBehaviour {
 		player.GetComponent<Rigidbody2D>().velocity=new Vector2(playerSpeedX,player.GetComponent<Rigidbody2D>().velocity.y);
 		
 
-		txtScore.text=string.Empty+score;
+		txtScore.text=""+score;
 	}
 
 	public void MoveAllItems(float delta){

@@ -170,7 +170,7 @@ public class TalkingGameEngine : MonoBehaviour {
 				}
 		
 		int pos = Microphone.GetPosition(null);
-		testDisplay.text=string.Empty+clip.samples+" "+clip.length+" "+clip.isReadyToPlay+" "+clip.channels;
+		testDisplay.text=""+clip.samples+" "+clip.length+" "+clip.isReadyToPlay+" "+clip.channels;
 
 		clip.GetData(samples, lastSamplePos);
 
@@ -209,7 +209,7 @@ public class TalkingGameEngine : MonoBehaviour {
 			
 		}
 		
-		blowDisplay.text=string.Empty+us;
+		blowDisplay.text=""+us;
 		
 		lastSamplePos = pos;
 		
