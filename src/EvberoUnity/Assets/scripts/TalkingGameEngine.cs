@@ -174,13 +174,13 @@ public class TalkingGameEngine : MonoBehaviour {
 
 		clip.GetData(samples, lastSamplePos);
 
-		float us=0;
+		float loudness=0;
 		for (int i=0; i<(pos-lastSamplePos); i++) {
-			us=us+Mathf.Pow(samples[i],2);
+			loudness=loudness+Mathf.Pow(samples[i],2);
 		}
 
 		//STOP RECORDING
-		if (talkingRecording&&us <= 0.3f ) {
+		if (talkingRecording&&loudness <= 0.3f ) {
 			silentFrames++;
 
 			if(silentFrames>2){
@@ -195,7 +195,7 @@ public class TalkingGameEngine : MonoBehaviour {
 		}
 		
 		//START NEW RECORDING
-		if (!talkingRecording&&us > 1f) {
+		if (!talkingRecording&&loudness > 1f) {
 
 			talkingRecording=true;
 
@@ -209,7 +209,7 @@ public class TalkingGameEngine : MonoBehaviour {
 			
 		}
 		
-		blowDisplay.text=""+us;
+		blowDisplay.text=""+loudness;
 		
 		lastSamplePos = pos;
 		
